@@ -156,13 +156,7 @@ namespace ListBoxToTileView
             if (e.Options.Status == DragStatus.DragComplete && e.Options.Destination != sender)
             {
                 ItemsControl sourceControl = sender as ItemsControl;
-                RadTileView sourceTV = sourceControl as RadTileView;
-                // The same payload is removed once per selected item; removing an item that is
-                // already gone has no effect on an IList.
-                for (int i = sourceTV.SelectedItems.Count-1; i >=0; i--)
-                {
-                   (sourceControl.ItemsSource as IList).Remove(e.Options.Payload);
-                }
+                (sourceControl.ItemsSource as IList).Remove(e.Options.Payload);
             }
         } 
         #endregion
