@@ -1,6 +1,5 @@
 // Stand-in for the tile view controls, written from the app's calls.
 using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -42,7 +41,6 @@ namespace Telerik.Windows.Controls
         }
 
         public DataTemplate ContentTemplate { get; set; }
-        public List<object> SelectedItems { get; } = new();
 
         public event EventHandler<TileViewDragEventArgs> TileDragStarted;
         public event EventHandler<TileViewDragEventArgs> TileDragEnded;
@@ -55,14 +53,10 @@ namespace Telerik.Windows.Controls
                 Children = { new Border { Name = "GripBarElement", Child = ItemTemplate.LoadContent() }, ContentTemplate.LoadContent() }
             };
 
-        // A press selects its tile alone; on the grip bar it also takes the mouse for a tile drag.
+        // A press on a grip bar takes the mouse for a tile drag.
         void OnPress(object sender, MouseButtonEventArgs e)
         {
             var source = (UIElement)e.OriginalSource;
-            var tile = source.ParentOfType<RadTileViewItem>();
-            if (tile == null) return;
-            SelectedItems.Clear();
-            SelectedItems.Add(ItemContainerGenerator.ItemFromContainer(tile));
             gripPressed = (source as Border ?? source.ParentOfType<Border>())?.Name == "GripBarElement" && CaptureMouse();
         }
 
