@@ -131,13 +131,9 @@ namespace ListBoxToTileView
 
         private void OnDropInfo(object sender, DragDropEventArgs e)
         {
-            RadTileView sourceTV = null;
             // The source may be the tile view itself or an element inside it, so the nearest
             // RadTileView ancestor is used otherwise.
-            if(e.Options.Source as RadTileView!=null)
-               sourceTV=e.Options.Source as RadTileView;
-            else
-               sourceTV= (e.Options.Source as RadTileView) ?? e.Options.Source.ParentOfType<RadTileView>();
+            RadTileView sourceTV = (e.Options.Source as RadTileView) ?? e.Options.Source.ParentOfType<RadTileView>();
             // Dropping a card onto its own board adds nothing.
             if (e.Options.Destination != sourceTV)
             {
